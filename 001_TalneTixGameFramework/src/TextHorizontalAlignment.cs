@@ -1,0 +1,12 @@
+namespace TalneTix.GameFramework
+{
+    /// <summary>
+    /// Where each text line sits within its width.
+    /// </summary>
+    public enum TextHorizontalAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

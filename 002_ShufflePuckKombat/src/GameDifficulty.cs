@@ -1,0 +1,11 @@
+namespace ShufflePuckKombat
+{
+    /// <summary>
+    /// Ordered from easiest to hardest.
+    /// </summary>
+    public enum GameDifficulty {
+        Easy,
+        Medium,
+        Hard
+    }
+}
