@@ -6,8 +6,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using BEPUphysics;
-using BEPUphysics.CollisionTests;
-using BEPUphysics.CollisionTests.CollisionAlgorithms;
 
 namespace TalneTix.GameFramework
 {

@@ -2,7 +2,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -19,15 +18,18 @@ namespace ShufflePuckKombat
     public class GameMain : GameBase
     {
         private FpsCounter m_FpsCounter;
+        private string m_StartScreen;
 
 
 
         /// <summary>
         /// Requests a 1280x720 HiDef back buffer with no depth buffer and no multisampling, and
-        /// locks updates to a fixed step synced to vertical retrace.
+        /// locks updates to a fixed step synced to vertical retrace. startScreen names a sandbox
+        /// screen to start on in place of the main menu.
         /// </summary>
-        public GameMain()
+        public GameMain(string startScreen = null)
         {
+            m_StartScreen = startScreen;
             GraphicsDeviceManager deviceManager = new GraphicsDeviceManager(this);
             deviceManager.GraphicsProfile = GraphicsProfile.HiDef;
             deviceManager.PreferredBackBufferWidth = 1280;
@@ -66,9 +68,24 @@ namespace ShufflePuckKombat
 
 
 
-            // The constructor adds the screen to the screen manager on its own, so the local
-            // variable is never used again.
-            MainMenuScreen mainMenu = new MainMenuScreen(ScreenManager);
+            // The constructor adds the screen to the screen manager on its own, so the result is
+            // not used again.
+            CreateStartScreen(m_StartScreen);
+        }
+
+        /// <summary>
+        /// The sandbox screen TestScreen, TestScreen2 or TestScreen3 by its name, or else the main
+        /// menu.
+        /// </summary>
+        public GameObject CreateStartScreen(string screenName)
+        {
+            switch (screenName)
+            {
+                case "TestScreen":  return new TestScreen(ScreenManager);
+                case "TestScreen2": return new TestScreen2(ScreenManager);
+                case "TestScreen3": return new TestScreen3(ScreenManager);
+                default:            return new MainMenuScreen(ScreenManager);
+            }
         }
 
         #region Update and Draw

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using TalneTix.GameFramework;
 using BEPUphysics;
 using Microsoft.Xna.Framework.Input;
-using BEPUphysics.Materials;
 using BEPUphysicsDrawer;
 using BEPUphysicsDrawer.Models;
 using BEPUphysics.CollisionRuleManagement;

@@ -102,7 +102,7 @@ namespace ShufflePuckKombat
 
             m_Text = new TextComponent();
             m_Text.Font = GetContentManager().Load<SpriteFont>("Content/Fonts/MenuFont");
-            m_Text.HorizontalAlignment = TextHorizontalAlignment.LEFT;
+            m_Text.HorizontalAlignment = TextHorizontalAlignment.Left;
             m_Text.Size = TEXT_SIZE;
             this.Components.Add(m_Text);
 

@@ -2,7 +2,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -10,7 +9,6 @@ using TalneTix.GameFramework;
 using BEPUphysics;
 using BEPUphysics.CollisionRuleManagement;
 using BEPUphysics.Entities;
-using BEPUphysics.Models;
 using BEPUphysicsDrawer;
 #endregion
 
