@@ -15,7 +15,7 @@ namespace TalneTix.GameFramework
 
         public ContentManagerComponent(Game game)
         {
-            // Not Game.Content: PhysicsManager moves that one's root.
+            // Not Game.Content, so that disposing the component unloads only this subtree's content.
             ContentManager = new ContentManager(game.Services, "");
         }
 

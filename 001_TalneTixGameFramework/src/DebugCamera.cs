@@ -54,6 +54,10 @@ namespace TalneTix.GameFramework
 
         private void HandleInput(InputContext context)
         {
+            // Reset each input pass, so a direction counts only while its key or button is held,
+            // and not at all while the camera or the window is inactive.
+            m_VelocityInput = Vector3.Zero;
+
             // Every debug camera receives input, so inactive ones must not steal the mouse or
             // move.
             if (Game.RenderManager.ActiveCamera != this)
@@ -97,8 +101,6 @@ namespace TalneTix.GameFramework
             m_Direction = Vector3.Transform(m_Direction, rotation);
 
             DebugCameraInputTranslator input = new DebugCameraInputTranslator(context);
-            // Reset each input pass, so a direction counts only while its key or button is held.
-            m_VelocityInput = Vector3.Zero;
             if (input.IsStrafeLeft())
                 m_VelocityInput += Vector3.Left;
             if (input.IsStrafeRight())

@@ -64,9 +64,17 @@ namespace TalneTix.GameFramework
                 // Contains returns Intersects for points on the surface, so boundary points count
                 // as inside.
                 bool bContained = box.Contains(b) != ContainmentType.Disjoint;
-                // Only segments with at least one end inside or on the box are kept.
                 if (!aContained && !bContained)
-                    continue;
+                {
+                    // Both ends outside: the segment can still pass through the box. Keep the part
+                    // between the points where it enters from either end.
+                    float? enterFromA = new Ray(a, b - a).Intersects(box);
+                    float? enterFromB = new Ray(b, a - b).Intersects(box);
+                    if (enterFromA == null || enterFromB == null || enterFromA.Value > 1.0f)
+                        continue;
+                    newFrustumPoints.Add(a + (b - a) * enterFromA.Value);
+                    newFrustumPoints.Add(b + (a - b) * enterFromB.Value);
+                }
                 else if (aContained && bContained)
                 {
                     newFrustumPoints.Add(a);
@@ -178,12 +186,15 @@ namespace TalneTix.GameFramework
             float nearest = float.PositiveInfinity;
 
             Plane[] planes = GetBoxPlanes(box);
+            // A hit on a plane counts only where it lies on the box; the slack absorbs rounding.
+            BoundingBox onBox = new BoundingBox(box.Min - new Vector3(0.001f), box.Max + new Vector3(0.001f));
             foreach (Plane plane in planes)
             {
                 float? isect = ray.Intersects(plane);
-                // The six planes are tested as unbounded planes. The smallest distance above
-                // float.Epsilon wins, which skips hits at or behind the ray origin.
-                if (isect != null && isect.Value < nearest && isect.Value > float.Epsilon)
+                // The smallest distance above float.Epsilon wins, which skips hits at or behind the
+                // ray origin.
+                if (isect != null && isect.Value < nearest && isect.Value > float.Epsilon
+                    && onBox.Contains(ray.Position + (ray.Direction * isect.Value)) != ContainmentType.Disjoint)
                 {
                     retval = ray.Position + (ray.Direction * isect.Value);
                     nearest = isect.Value;
@@ -407,9 +418,9 @@ namespace TalneTix.GameFramework
         /// <param name="renderables"></param>
         public static BoundingBox GetExtents(IList<GameObject> renderables)
         {
-            // Starts from the zero-size box at the origin, so the result always contains the
-            // origin. An empty list yields that zero-size box.
-            BoundingBox aggregateBounds = new BoundingBox();
+            // Starts from the first mesh's box. An empty list yields the zero-size box at the
+            // origin.
+            BoundingBox? aggregateBounds = null;
 
             foreach (var renderable in renderables)
             {
@@ -436,11 +447,11 @@ namespace TalneTix.GameFramework
                     // The box around a sphere is looser than the mesh itself.
                     var mb = BoundingBox.CreateFromSphere(ms);
 
-                    aggregateBounds = BoundingBox.CreateMerged(aggregateBounds, mb);
+                    aggregateBounds = aggregateBounds == null ? mb : BoundingBox.CreateMerged(aggregateBounds.Value, mb);
                 }
             }
 
-            return aggregateBounds;
+            return aggregateBounds ?? new BoundingBox();
         }
 
         /// <summary>

@@ -16,10 +16,11 @@ namespace TalneTix.GameFramework
         public PhysicsManager( GameObject rootObject )
         {
             m_rootObject = rootObject;
-            // This changes the content root for every later load through the game's
-            // ContentManager, not just for the drawer.
+            // The drawer loads from its own folder; the game's root is put back afterwards.
+            string rootDirectory = m_rootObject.Game.Content.RootDirectory;
             m_rootObject.Game.Content.RootDirectory = "GameFrameworkContent/BepuPhysicsDrawer";
             Drawer = new BEPUphysicsDrawer.Models.InstancedModelDrawer( m_rootObject.Game );
+            m_rootObject.Game.Content.RootDirectory = rootDirectory;
             Drawer.IsWireframe = true;
         }
 

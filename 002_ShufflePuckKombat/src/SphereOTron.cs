@@ -26,6 +26,7 @@ namespace ShufflePuckKombat
             // the sphere is not moved by collisions.
             entityComponent.Entity = new BEPUphysics.Entities.Sphere(position, 1.0f);
             Components.Add(entityComponent);
+            Nearest<PhysicsSpaceComponent>().Space.Add(entityComponent.Entity);
         }
     }
 }

@@ -46,6 +46,9 @@ namespace ShufflePuckKombat
             InputHandlerComponent inputHandler = new InputHandlerComponent();
             inputHandler.HandleInput = HandleInput;
             Components.Add(inputHandler);
+            //Set up the physics space that holds the spheres.
+            PhysicsSpaceComponent spaceComponent = new PhysicsSpaceComponent();
+            Components.Add(spaceComponent);
             
             //This is an example of how to setup your 3d scene.  Everything that is to be drawn in 3d should be a child of this scene root.
             m_3dSceneRoot = new GameObject("3dSceneRoot", this);

@@ -50,6 +50,9 @@ namespace ShufflePuckKombat.Tests
             Assert.Equal(new Vector3(0, 0, 1), GeometryUtilities.FindIntersection(new Ray(new Vector3(0, 0, 5), Vector3.Forward), s_UnitCube));
             Assert.Equal(new Vector3(1, 0.5f, 0), GeometryUtilities.FindIntersection(new Ray(new Vector3(0, 0.5f, 0), Vector3.Right), s_UnitCube));
             Assert.Null(GeometryUtilities.FindIntersection(new Ray(new Vector3(0, 0, 5), Vector3.Backward), s_UnitCube));
+            // A face plane's extension beyond the box is no hit: the ray enters through a side face, or misses.
+            Assert.Equal(new Vector3(1, 0, 0), GeometryUtilities.FindIntersection(new Ray(new Vector3(4, 0, 3), new Vector3(-1, 0, -1)), s_UnitCube));
+            Assert.Null(GeometryUtilities.FindIntersection(new Ray(new Vector3(0, 5, 5), Vector3.Forward), s_UnitCube));
         }
 
         [Fact]
@@ -66,6 +69,12 @@ namespace ShufflePuckKombat.Tests
             Assert.All(clipped, point => Assert.True(Inside(box, point), point + " is outside"));
             Assert.Equal(4, clipped.Count(point => Math.Abs(Math.Abs(point.X) - 3) < 1e-3f || Math.Abs(Math.Abs(point.Y) - 3) < 1e-3f || Math.Abs(point.Z + 3) < 1e-3f));
             Assert.Empty(GeometryUtilities.ClipFrustumToBoundingBox(frustum, new BoundingBox(new Vector3(20), new Vector3(21))));
+
+            // The four side edges cross a slab with both ends outside it: each keeps its part inside.
+            List<Vector3> slab = GeometryUtilities.ClipFrustumToBoundingBox(frustum, new BoundingBox(new Vector3(-20, -20, -5), new Vector3(20, 20, -3)));
+            Assert.Equal(8, slab.Count);
+            Assert.All(slab, point => Assert.True(Math.Abs(Math.Abs(point.X) + point.Z) < 1e-3f && Math.Abs(Math.Abs(point.Y) + point.Z) < 1e-3f, point + " is off the edges"));
+            Assert.Equal(4, slab.Count(point => Math.Abs(point.Z + 3) < 1e-3f));
         }
 
         [Fact]
@@ -90,7 +99,7 @@ namespace ShufflePuckKombat.Tests
         }
 
         [Fact]
-        public void TheExtentsOfModelObjectsHoldTheirEntitiesAndTheOrigin()
+        public void TheExtentsOfModelObjectsHoldTheirEntities()
         {
             m_Game.Run(() =>
             {
@@ -99,7 +108,6 @@ namespace ShufflePuckKombat.Tests
 
                 BoundingBox extents = GeometryUtilities.GetExtents(paddles);
 
-                Assert.Equal(ContainmentType.Contains, extents.Contains(Vector3.Zero));
                 foreach (GameObject paddle in paddles)
                     Assert.Equal(ContainmentType.Contains, extents.Contains(paddle.Find<EntityComponent>().Entity.BoundingBox));
                 Assert.Equal(new BoundingBox(), GeometryUtilities.GetExtents(new List<GameObject>()));

@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TalneTix.GameFramework;
 using Xunit;
@@ -28,6 +29,8 @@ namespace ShufflePuckKombat.Tests
                 Assert.Equal(1280, m_Game.Game.GraphicsDevice.PresentationParameters.BackBufferWidth);
                 Assert.Equal(720, m_Game.Game.GraphicsDevice.PresentationParameters.BackBufferHeight);
                 Assert.True(m_Game.Game.RootGameObject.Find<GameStateComponent>().StartupSoundPlayed);
+                // The physics drawer's content folder does not stay the root of the game's own content.
+                Assert.NotNull(m_Game.Game.Content.Load<SpriteFont>("Content/Fonts/MenuFont"));
 
                 foreach (string name in new[] { "TestScreen", "TestScreen2", "TestScreen3" })
                 {
@@ -37,6 +40,7 @@ namespace ShufflePuckKombat.Tests
                     Assert.True(screen.Find<GameScreenComponent>().HasFocus);
                     Assert.Equal(name == "TestScreen" ? 50 : name == "TestScreen2" ? 1 : 0, screen.Descendants<TestBall>().Count());
                     Assert.Equal(name == "TestScreen3" ? 4 : 0, screen.Descendants<SphereOTron>().Count());
+                    Assert.All(screen.Descendants<SphereOTron>(), sphere => Assert.Contains(sphere.Find<EntityComponent>().Entity, screen.Find<PhysicsSpaceComponent>().Space.Entities));
 
                     // Each sandbox screen has the pause popup.
                     m_Game.Press(Keys.Escape);
