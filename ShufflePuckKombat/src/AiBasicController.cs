@@ -120,12 +120,12 @@ namespace ShufflePuckKombat
             bool onMySide = side == Math.Sign(Puck.Entity.LinearVelocity.Z);
 
             // change needed to return to the starting depth
-            float ycenter = (PaddleStart.Z - Paddle.Entity.CenterOfMass.Z) * invdt;
-            float ycenterDelta = ycenter - Paddle.Entity.LinearVelocity.Z;
+            float zCenter = (PaddleStart.Z - Paddle.Entity.CenterOfMass.Z) * invdt;
+            float zCenterDelta = zCenter - Paddle.Entity.LinearVelocity.Z;
 
             if (onMySide)
             {
-                target.Z = ycenterDelta;
+                target.Z = zCenterDelta;
 
                 // A new random windup direction in [-1, 1) is chosen on every frame the puck moves
                 // away, so the last one before it comes back is kept.
@@ -136,25 +136,25 @@ namespace ShufflePuckKombat
                 float distTilCenter = Math.Abs(Puck.Entity.CenterOfMass.Z - PaddleStart.Z);
                 // Speed divided by invdt equals speed times dt: the z distance the puck covers in
                 // one frame.
-                float timeTilCenter = Math.Abs(Puck.Entity.LinearVelocity.Z) / invdt;
+                float distPerFrame = Math.Abs(Puck.Entity.LinearVelocity.Z) / invdt;
                 // The number of frames until the puck reaches the paddle's start depth; e.g. 5
                 // units at 0.2 per frame gives 25, the strike point.
-                float xdDistTilCenter = distTilCenter / timeTilCenter;
+                float framesTilCenter = distTilCenter / distPerFrame;
 
-                if (xdDistTilCenter < STRIKE_POINT)
+                if (framesTilCenter < STRIKE_POINT)
                 {
                     // Fewer than 25 frames away: lunge forward. Between 25 and 32: pull back and
                     // sideways to wind up. Otherwise hold the start depth.
                     target.Z = side;
                 }
-                else if (xdDistTilCenter < WINDUP_POINT)
+                else if (framesTilCenter < WINDUP_POINT)
                 {
                     target.Z = -side;
                     target.X = m_WindupXDirection;
                 }
                 else
                 {
-                    target.Z = ycenterDelta;
+                    target.Z = zCenterDelta;
                 }
             }
 

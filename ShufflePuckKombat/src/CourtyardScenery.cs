@@ -60,11 +60,11 @@ namespace ShufflePuckKombat
             floorMat.SpecularAmount = 0.1f;
             floorMat.SpecularPower = 100;
 
-            Material fenceMat = new Material();
-            fenceMat.ColorTexture = base.GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth");
-            fenceMat.NormalTexture = base.GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth_NRM");
-            fenceMat.SpecularAmount = 0.2f;
-            fenceMat.SpecularPower = 100;
+            Material concreteMat = new Material();
+            concreteMat.ColorTexture = base.GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth");
+            concreteMat.NormalTexture = base.GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth_NRM");
+            concreteMat.SpecularAmount = 0.2f;
+            concreteMat.SpecularPower = 100;
 
             Material woodMat = new Material();
             woodMat.ColorTexture = base.GetContentManager().Load<Texture2D>("Content/Textures/OldWood");
@@ -87,16 +87,15 @@ namespace ShufflePuckKombat
                     levelModel.MeshMaterials[modelMesh.Name] = woodMat;
                 }
 
-                // Lanterns deliberately share the concrete material held in fenceMat; the fences
-                // themselves get the wood material.
+                // Lanterns get the concrete material; the fences themselves get the wood material.
                 if (modelMesh.Name.Contains("Lantern"))
                 {
-                    levelModel.MeshMaterials[modelMesh.Name] = fenceMat;
+                    levelModel.MeshMaterials[modelMesh.Name] = concreteMat;
                 }
 
                 if (modelMesh.Name == "Table")
                 {
-                    levelModel.MeshMaterials[modelMesh.Name] = fenceMat;
+                    levelModel.MeshMaterials[modelMesh.Name] = concreteMat;
                 }
             }
 

@@ -58,30 +58,30 @@ namespace ShufflePuckKombat
             courtyardFloorMaterial.SpecularAmount = 0.1f;
             courtyardFloorMaterial.SpecularPower = 100.0f;
 
-            Material head1Material = new Material();
-            head1Material.ColorTexture = GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth");
-            head1Material.NormalTexture = GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth_NRM");
-            head1Material.SpecularAmount = 0.2f;
-            head1Material.SpecularPower = 100.0f;
+            Material concreteMaterial = new Material();
+            concreteMaterial.ColorTexture = GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth");
+            concreteMaterial.NormalTexture = GetContentManager().Load<Texture2D>("Content/Textures/ConcreteSmooth_NRM");
+            concreteMaterial.SpecularAmount = 0.2f;
+            concreteMaterial.SpecularPower = 100.0f;
 
-            Material head2Material = new Material();
-            head2Material.ColorTexture = GetContentManager().Load<Texture2D>("Content/Textures/OldWood");
-            head2Material.NormalTexture = GetContentManager().Load<Texture2D>("Content/Textures/OldWood_NRM");
-            head2Material.SpecularAmount = 0.1f;
-            head2Material.SpecularPower = 100.0f;
+            Material woodMaterial = new Material();
+            woodMaterial.ColorTexture = GetContentManager().Load<Texture2D>("Content/Textures/OldWood");
+            woodMaterial.NormalTexture = GetContentManager().Load<Texture2D>("Content/Textures/OldWood_NRM");
+            woodMaterial.SpecularAmount = 0.1f;
+            woodMaterial.SpecularPower = 100.0f;
 
-            Material stoneCounterMaterial = new Material();
-            stoneCounterMaterial.ColorTexture = GetContentManager().Load<Texture2D>("Content/Textures/TempleSide");
-            stoneCounterMaterial.NormalTexture = GetContentManager().Load<Texture2D>("GameFrameworkContent/Textures/Blank_NRM");
-            stoneCounterMaterial.SpecularAmount = 0.0f;
-            stoneCounterMaterial.SpecularPower = 20.0f;
+            Material templeMaterial = new Material();
+            templeMaterial.ColorTexture = GetContentManager().Load<Texture2D>("Content/Textures/TempleSide");
+            templeMaterial.NormalTexture = GetContentManager().Load<Texture2D>("GameFrameworkContent/Textures/Blank_NRM");
+            templeMaterial.SpecularAmount = 0.0f;
+            templeMaterial.SpecularPower = 20.0f;
 
             // Keys must match mesh names in the CourtyardOptimized model; a mesh whose name is not
             // listed falls back to the base material.
             modelComponent.MeshMaterials["CourtyardFloor"] = courtyardFloorMaterial;
-            modelComponent.MeshMaterials["Fence"] = head2Material;
-            modelComponent.MeshMaterials["LanternPost"] = head1Material;
-            modelComponent.MeshMaterials["Temple"] = stoneCounterMaterial;
+            modelComponent.MeshMaterials["Fence"] = woodMaterial;
+            modelComponent.MeshMaterials["LanternPost"] = concreteMaterial;
+            modelComponent.MeshMaterials["Temple"] = templeMaterial;
 
 
 

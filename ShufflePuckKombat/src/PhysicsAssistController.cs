@@ -40,19 +40,19 @@ namespace ShufflePuckKombat
             MaximumLinearSpeedConstraint puckSpeedConstraint = new MaximumLinearSpeedConstraint(puck.Entity,gameState.MaximumPuckVelocity);
             physicsSpace.Add(puckSpeedConstraint);
 
-            SingleEntityAngularMotor turret1MotorConstraint = new SingleEntityAngularMotor(paddle1.Entity);
+            SingleEntityAngularMotor paddle1MotorConstraint = new SingleEntityAngularMotor(paddle1.Entity);
             // Servo mode drives the paddle back to the goal orientation, so hits don't leave it
             // twisted.
-            turret1MotorConstraint.Settings.Mode = MotorMode.Servomechanism;
+            paddle1MotorConstraint.Settings.Mode = MotorMode.Servomechanism;
             // Goal is the orientation at construction time, so paddles must already be rotated
             // before this controller is built.
-            turret1MotorConstraint.Settings.Servo.Goal = paddle1.Entity.InternalOrientationQuaternion;
-            physicsSpace.Add(turret1MotorConstraint);
+            paddle1MotorConstraint.Settings.Servo.Goal = paddle1.Entity.InternalOrientationQuaternion;
+            physicsSpace.Add(paddle1MotorConstraint);
             
-            SingleEntityAngularMotor turret2MotorConstraint = new SingleEntityAngularMotor(paddle2.Entity);
-            turret2MotorConstraint.Settings.Mode = MotorMode.Servomechanism;
-            turret2MotorConstraint.Settings.Servo.Goal = paddle2.Entity.InternalOrientationQuaternion;
-            physicsSpace.Add(turret2MotorConstraint);
+            SingleEntityAngularMotor paddle2MotorConstraint = new SingleEntityAngularMotor(paddle2.Entity);
+            paddle2MotorConstraint.Settings.Mode = MotorMode.Servomechanism;
+            paddle2MotorConstraint.Settings.Servo.Goal = paddle2.Entity.InternalOrientationQuaternion;
+            physicsSpace.Add(paddle2MotorConstraint);
 
             // Collision Detection
             CollisionRules paddle1CollisionRules = paddle1.Entity.CollisionRules;

@@ -99,7 +99,7 @@ namespace ShufflePuckKombat
             m_2dSceneRoot = new GameObject("2dSceneRoot", this);  //The name doesn't matter really, but I usually call it "2dSceneRoot"
             
             //Let's make a manager layer for fading in and out.
-            GameObject screenManagerNode = new GameObject("ManagerLayer", this);
+            GameObject managerLayer = new GameObject("ManagerLayer", this);
             // The fader is tied to the screen's 0.2-second transitions through the callback on the
             // next line.
             FadeLayer fader = new FadeLayer(this);

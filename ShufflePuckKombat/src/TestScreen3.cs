@@ -85,7 +85,7 @@ namespace ShufflePuckKombat
             m_2dSceneRoot = new GameObject("2dSceneRoot", this);  //The name doesn't matter really, but I usually call it "2dSceneRoot"
             
             //Let's make a manager layer.
-            GameObject screenManagerNode = new GameObject("ManagerLayer", this);
+            GameObject managerLayer = new GameObject("ManagerLayer", this);
             FadeLayer fader = new FadeLayer(this);
             // The fader listens to screen transitions, so it fades over the 0.2-second on and off
             // times set above.

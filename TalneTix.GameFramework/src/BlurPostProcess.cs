@@ -60,13 +60,13 @@ namespace TalneTix.GameFramework
             // Calculate sample weights
             float[] weights = new float[MAX_SAMPLES];
 
-            // This is the variance: the radius is used as sigma and squared.
-            float sd = blurRadiusPx * blurRadiusPx;
+            // The radius is used as sigma, so its square is the variance.
+            float variance = blurRadiusPx * blurRadiusPx;
             for (int i = 0; i < weights.Length; i++)
             {
                 // Gaussian density at integer distance i, e.g. radius 2 gives weights 0.199,
                 // 0.176, 0.121 for i = 0, 1, 2. A radius of zero divides by zero.
-                double val = (1.0 / Math.Sqrt(MathHelper.TwoPi * sd)) * Math.Exp(-((i * i) / (2.0f * sd)));
+                double val = (1.0 / Math.Sqrt(MathHelper.TwoPi * variance)) * Math.Exp(-((i * i) / (2.0f * variance)));
                 weights[i] = (float)val;
             }
 

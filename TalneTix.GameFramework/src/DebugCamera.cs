@@ -76,19 +76,19 @@ namespace TalneTix.GameFramework
             Mouse.SetPosition(windowCenter.X, windowCenter.Y);
             // The recenter above moves the cursor, but the state read here was sampled before it,
             // so this offset is last frame's motion.
-            Point mouseScreenPos = new Point(context.CurrentMouseState.X - windowCenter.X,
+            Point mouseOffset = new Point(context.CurrentMouseState.X - windowCenter.X,
                 context.CurrentMouseState.Y - windowCenter.Y);
 
             // Add input from the right thumbstick of the first gamepad
             Vector2 gamePadRightStickInput = context.CurrentGamePadStates[0].ThumbSticks.Right;
-            mouseScreenPos.X += (int)(gamePadRightStickInput.X * RIGHT_THUMBSTICK_SENSITIVITY);
+            mouseOffset.X += (int)(gamePadRightStickInput.X * RIGHT_THUMBSTICK_SENSITIVITY);
             // Stick Y is positive upward while screen Y grows downward, hence the negation.
-            mouseScreenPos.Y += (int)(-gamePadRightStickInput.Y * RIGHT_THUMBSTICK_SENSITIVITY);
+            mouseOffset.Y += (int)(-gamePadRightStickInput.Y * RIGHT_THUMBSTICK_SENSITIVITY);
 
             // Calculate the 3D camera angle
-            float angleX = -((float)mouseScreenPos.X / (float)windowBounds.Width) * m_Fov;
+            float angleX = -((float)mouseOffset.X / (float)windowBounds.Width) * m_Fov;
             float fovY = (m_Fov / Game.GraphicsDevice.Viewport.AspectRatio);
-            float angleY = -((float)mouseScreenPos.Y / (float)windowBounds.Height) * fovY;
+            float angleY = -((float)mouseOffset.Y / (float)windowBounds.Height) * fovY;
 
             angleX *= MOUSE_SENSITIVITY;
             angleY *= MOUSE_SENSITIVITY;

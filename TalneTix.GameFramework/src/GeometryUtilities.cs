@@ -263,26 +263,26 @@ namespace TalneTix.GameFramework
             {
                 // On first iteration of the loop, we'll test points from shape1 to see if they lie in shape2.
                 // On the second iteration, we'll reverse the roles.
-                var s_01 = shape1;
-                var s_02 = shape2;
+                var testShape = shape1;
+                var otherShape = shape2;
                 if (i == 1)
                 {
-                    s_01 = shape2;
-                    s_02 = shape1;
+                    testShape = shape2;
+                    otherShape = shape1;
                 }
 
                 // Look for points and rays in shape1 that are contained in shape2.
-                foreach (var point in s_01.Points)
-                    if (BoxOrFrustumContains(s_02.Original, point))
+                foreach (var point in testShape.Points)
+                    if (BoxOrFrustumContains(otherShape.Original, point))
                         outputPoints.Add(point);
 
-                foreach (var line in s_01.LineSegments)
+                foreach (var line in testShape.LineSegments)
                 {
                     // The edge length limits the ray, so only hits within the edge itself count.
                     var length = Vector3.Distance(line[0], line[1]);
                     var direction = line[1] - line[0];
                     direction.Normalize();
-                    foreach (var triangle in s_02.Triangles)
+                    foreach (var triangle in otherShape.Triangles)
                     {
                         Vector3 geom;
                         float t;
