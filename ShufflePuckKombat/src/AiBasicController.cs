@@ -60,7 +60,7 @@ namespace ShufflePuckKombat
             updateComponent.OnUpdate = OnUpdate;
             Components.Add(updateComponent);
 
-            ((Entity)Paddle.Entity).EventManager.InitialCollisionDetected += new BEPUphysics.Events.InitialCollisionDetectedEventHandler(Paddle_InitialCollisionDetected);
+            Paddle.Entity.EventManager.InitialCollisionDetected += new BEPUphysics.Events.InitialCollisionDetectedEventHandler(Paddle_InitialCollisionDetected);
 
             // At 1.5 the random roll, which is below 1, always passes, so the AI stays fully
             // attentive; values under 1 give that chance of playing for the next 40 frames.

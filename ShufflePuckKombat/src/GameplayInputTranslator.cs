@@ -37,9 +37,7 @@ namespace ShufflePuckKombat
         public Vector2 GetPaddleMovementAxis()
         {
             // Reads only the first gamepad's left stick; the keyboard does not move the paddle.
-            Vector2 axis = m_Context.CurrentGamePadStates[0].ThumbSticks.Left;
-
-            return axis;
+            return m_Context.CurrentGamePadStates[0].ThumbSticks.Left;
         }
 
         public bool IsPause()

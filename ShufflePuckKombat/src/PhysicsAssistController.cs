@@ -27,7 +27,6 @@ namespace ShufflePuckKombat
             m_GameState = Nearest<GameStateComponent>();
 
             Space physicsSpace = Nearest<PhysicsSpaceComponent>().Space;
-            GameStateComponent gameState = Nearest<GameStateComponent>();
 
             // Constraints
             NoRotationJoint puckRotationConstraint = new NoRotationJoint(puck.Entity,table.Surface);
@@ -37,7 +36,7 @@ namespace ShufflePuckKombat
 
             // The speed cap is read once here, so later changes to MaximumPuckVelocity won't
             // affect this constraint.
-            MaximumLinearSpeedConstraint puckSpeedConstraint = new MaximumLinearSpeedConstraint(puck.Entity,gameState.MaximumPuckVelocity);
+            MaximumLinearSpeedConstraint puckSpeedConstraint = new MaximumLinearSpeedConstraint(puck.Entity,m_GameState.MaximumPuckVelocity);
             physicsSpace.Add(puckSpeedConstraint);
 
             SingleEntityAngularMotor paddle1MotorConstraint = new SingleEntityAngularMotor(paddle1.Entity);

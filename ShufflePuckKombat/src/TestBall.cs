@@ -40,12 +40,11 @@ namespace ShufflePuckKombat
             //== Configure the physics aspect of the ball
             EntityComponent entityComponent = new EntityComponent();
 
-            Vector3 position = Vector3.Zero;
             // Each coordinate is uniform in [-5, 5): (NextDouble - 0.5) spans [-0.5, 0.5) and is
             // scaled by 10.
-            position = new Vector3((float)(m_Random.NextDouble() - 0.5) * 10f, 
-                                   (float)(m_Random.NextDouble() - 0.5) * 10f, 
-                                   (float)(m_Random.NextDouble() - 0.5) * 10f);
+            Vector3 position = new Vector3((float)(m_Random.NextDouble() - 0.5) * 10f, 
+                                           (float)(m_Random.NextDouble() - 0.5) * 10f, 
+                                           (float)(m_Random.NextDouble() - 0.5) * 10f);
 
             // Radius 0.95 and mass 1.
             entityComponent.Entity = new Sphere(position, 0.95f, 1.0f);

@@ -140,8 +140,7 @@ namespace TalneTix.GameFramework
 		/// </summary>
 		public ContentManager GetContentManager()
 		{
-			ContentManager contentManager = this.Nearest<ContentManagerComponent>().ContentManager;
-			return contentManager;
+			return this.Nearest<ContentManagerComponent>().ContentManager;
 		}
 
 		/// <summary>
@@ -178,9 +177,9 @@ namespace TalneTix.GameFramework
 
 		public T Nearest<T>() where T : class, IFrameworkComponent
 		{
-			IFrameworkComponent component = this.Find<T>();
+			T component = this.Find<T>();
 			if ( component != null )
-				return (T)component;
+				return component;
 			else if ( Parent != null )
 				return Parent.Nearest<T>();
 			else
