@@ -92,9 +92,9 @@ namespace ShufflePuckKombat
 
             Tree tree2 = new Tree(this);
             tree2.Find<EntityComponent>().Entity.TeleportTo(new Vector3(11.0f, -1.0f, -10.0f));
-            // 3.7699115 radians is 1.2 * pi, or 216 degrees about the vertical axis, so the second
-            // tree does not look identical to the first.
-            tree2.Find<EntityComponent>().Entity.OrientationQuaternion = Quaternion.CreateFromAxisAngle(Vector3.UnitY, 3.7699115f);
+            // 1.2 * pi radians, or 216 degrees about the vertical axis, so the second tree does not
+            // look identical to the first.
+            tree2.Find<EntityComponent>().Entity.OrientationQuaternion = Quaternion.CreateFromAxisAngle(Vector3.UnitY, (float)Math.PI * 1.2f);
         }
     }
 }

@@ -66,9 +66,9 @@ namespace ShufflePuckKombat
         {
             if(context.IsSinglePress(Keys.R))
             {
-                // Multiplying by (0,1,0) keeps only Y, so the puck resets to table centre, not
+                // Multiplying by UnitY keeps only Y, so the puck resets to table centre, not
                 // player 1's side.
-                m_Puck.Entity.TeleportTo(Player1PuckStart * new Vector3(0,1,0));
+                m_Puck.Entity.TeleportTo(Player1PuckStart * Vector3.UnitY);
                 m_Puck.Entity.LinearVelocity = Vector3.Zero;
             }
         }

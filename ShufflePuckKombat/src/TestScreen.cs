@@ -42,7 +42,7 @@ namespace ShufflePuckKombat
             Components.Add(physicsSpaceComponent);
             // Zero gravity at start; HandleInput tests for exactly Vector3.Zero to decide which
             // way to toggle.
-            physicsSpaceComponent.Space.SimulationSettings.MotionUpdate.Gravity = new Vector3(0,0,0);
+            physicsSpaceComponent.Space.SimulationSettings.MotionUpdate.Gravity = Vector3.Zero;
 
             // Add 3d, 2d and layer scenes
             m_3dSceneRoot = new GameObject("3dSceneRoot",this);
